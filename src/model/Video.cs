@@ -238,6 +238,7 @@ namespace LiveDownloadYoutube.model
                 data.fid = 0;
                 data.process = null;
                 data.message = "";
+                StopSaveTimeNum = 0;
                 StopSaveTime.Enabled = false;
             }
         }

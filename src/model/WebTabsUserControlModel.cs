@@ -93,7 +93,8 @@ namespace LiveDownloadYoutube.model
                 }
             }
             Console.WriteLine("开始添加");
-            if (CheckYoutubeInfo(newdata))
+            data.verify = CheckYoutubeInfo(newdata);
+            if (data.verify)
             {
                 Console.WriteLine("完成");
                 CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("Successfully added tasks"));

@@ -38,6 +38,11 @@ namespace LiveDownloadYoutube.view
             CommandFormSettingUserControl(sender, dt);
         }
 
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.saveSetting(((Button)sender).Tag.ToString());
+        }
+
         private void ReturnMainPage_Click(object sender, RoutedEventArgs e)
         {
             CommandFormSettingUserControl(null, new LiveDownloadNetEventArgs("setting", this));
