@@ -14,7 +14,7 @@ namespace LiveDownloadYoutube.Tests
         [Fact]
         public void SavedChannelsLoadAtStart()
         {
-            string data = FileServer.TempDir();
+            string data = Path.Combine(FileServer.TempDir(), "data");
             Setting.saveSetting(new SettingUserControlDataItem { data_path = data });
             string config = data + "\\config";
             Directory.CreateDirectory(config);

@@ -32,7 +32,7 @@ namespace LiveDownloadYoutube.Tests
         {
             string dir = FileServer.TempDir();
             Setting.saveSetting(new SettingUserControlDataItem { data_path = dir });
-            using Process source = FileServer.Ffmpeg($"-re -f lavfi -i testsrc=size=160x120:rate=10 -f lavfi -i sine -c:v libx264 -g 10 -c:a aac -f hls -hls_time 1 -hls_list_size 4 {dir}/live.m3u8");
+            using Process source = FileServer.Ffmpeg($"-re -f lavfi -i testsrc=size=160x120:rate=10 -f lavfi -i sine -t 30 -c:v libx264 -g 10 -c:a aac -f hls -hls_time 1 -hls_list_size 4 {dir}/live.m3u8");
             using FileServer server = new FileServer(dir);
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(dir, "live.m3u8")); i++)
             {
