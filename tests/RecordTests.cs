@@ -57,6 +57,21 @@ namespace LiveDownloadYoutube.Tests
         }
 
         [Fact]
+        public void ARecordingAfterTheTimerStoppedCountsEverySecond()
+        {
+            DataItem data = new DataItem { uniqueId = "rec" };
+            Video video = new Video(data);
+            data.timer.Enabled = true;
+            for (int i = 0; i < 30 && data.timer.Interval == 1000; i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(1000000, data.timer.Interval);
+            video.ResetRecordProcess(Process.GetCurrentProcess());
+            Assert.Equal(1000, data.timer.Interval);
+        }
+
+        [Fact]
         public void MissingStreamReports404()
         {
             string dir = FileServer.TempDir();

@@ -127,6 +127,7 @@ namespace LiveDownloadYoutube.model
             data.liverecordtime = process.StartTime;
             data.process = process;
             data.fid = process.Id;
+            data.timer.Interval = 1000;
             data.timer.Enabled = true;
             if (data.WatchTimer!=null)
             {
@@ -141,6 +142,7 @@ namespace LiveDownloadYoutube.model
             {
                 initTimer();
             }
+            data.timer.Interval = 1000;
             data.timer.Enabled = true;
             if (data.WatchTimer != null)
             {

@@ -85,7 +85,7 @@ namespace LiveDownloadYoutube.model
             for (int i = 0; i < Datas.Count; i++)
             {
                 DataItem item = Datas[i];
-                if (item.link != null && data.link.Contains("@"+item.uniqueId))
+                if (item.link != null && (data.link + "/").Contains("@" + item.uniqueId + "/"))
                 {
                     data.verify = false;
                     CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("AddResourceFail"));
@@ -568,20 +568,34 @@ namespace LiveDownloadYoutube.model
 
         }
 
+        private int runningChecks;
         private void checkTabReturnTimer(object sender, ElapsedEventArgs e)
         {
-          
-            foreach (DataItem item in Datas)
+            //上一轮检查还在运行时跳过这一轮
+            if (Interlocked.CompareExchange(ref runningChecks, 1, 0) != 0)
             {
+                return;
+            }
+            foreach (DataItem item in Datas.ToList())
+            {
+                Interlocked.Increment(ref runningChecks);
                 Task.Run(async () =>
                 {
-                    CheckYoutubeInfo(item);
+                    try
+                    {
+                        CheckYoutubeInfo(item);
+                    }
+                    finally
+                    {
+                        Interlocked.Decrement(ref runningChecks);
+                    }
                 }).ContinueWith(t =>
                 {
                     Console.WriteLine("任务已完成："+item.title); // 这将打印"任务已完成"
                 }, System.Threading.Tasks.TaskContinuationOptions.OnlyOnRanToCompletion);
 
             }
+            Interlocked.Decrement(ref runningChecks);
         }
     }
 }
