@@ -23,8 +23,8 @@ namespace LiveDownloadYoutube.model
         private DataListUserControl dataListUserControl;
         public ObservableCollection<DataItem> Datas;
         private GetTrialVo trialData { get; set; }
-        public delegate void CommandFormXmlaUserControlHandler(object sender, LiveDownloadNetEventArgs dt);
-        public event CommandFormXmlaUserControlHandler CommandFormXmlaUserControl;
+        public delegate void CommandFormWebTabsUserControlModelHandler(object sender, LiveDownloadNetEventArgs dt);
+        public event CommandFormWebTabsUserControlModelHandler CommandFormWebTabsUserControl;
 
         private LiveDownloadNet live { get; set; } = new LiveDownloadNet();
         private Tabs _SelectTab;
@@ -60,13 +60,13 @@ namespace LiveDownloadYoutube.model
             if (trialData.devices <= Datas.Count)
             {
                 data.verify = false;
-                CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "Exceeded the maximum number of authorized records")));
+                CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "Exceeded the maximum number of authorized records")));
                 return;
             }
             if (trialData.trial < DateTime.Now)
             {
                 data.verify = false;
-                CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "Expiration of authorization")));
+                CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "Expiration of authorization")));
                 return;
             }
 
@@ -88,7 +88,7 @@ namespace LiveDownloadYoutube.model
                 if (item.link != null && (data.link + "/").Contains("@" + item.uniqueId + "/"))
                 {
                     data.verify = false;
-                    CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("AddResourceFail"));
+                    CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("AddResourceFail"));
                     return;
                 }
             }
@@ -97,11 +97,11 @@ namespace LiveDownloadYoutube.model
             if (data.verify)
             {
                 Console.WriteLine("完成");
-                CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("Successfully added tasks"));
+                CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("Successfully added tasks"));
             }else
             {
                 Console.WriteLine("失败");
-                CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("AddResourceFail"));
+                CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("AddResourceFail"));
             }
         }
 
@@ -227,7 +227,7 @@ namespace LiveDownloadYoutube.model
                 {
                     if(error.Contains("timeout=3.0). Retrying (3/3)"))
                     {
-                        CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "The network is unreachable. Please check your network or proxy server configuration")));
+                        CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo("Error", "The network is unreachable. Please check your network or proxy server configuration")));
                     }
                     Console.WriteLine("返回失败的JSON：" + error);
                    
@@ -348,7 +348,7 @@ namespace LiveDownloadYoutube.model
                
                 if (trialData != null && trialData.trial < DateTime.Now)
                 {
-                    CommandFormXmlaUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo(ApplicationUtil.Lang("Error"), ApplicationUtil.Lang("Exceeded the maximum number of authorized records"))));
+                    CommandFormWebTabsUserControl(null, new LiveDownloadNetEventArgs("warn", null, new msgInfo(ApplicationUtil.Lang("Error"), ApplicationUtil.Lang("Exceeded the maximum number of authorized records"))));
                     return null;
                 }
                 foreach (DataItem _item in Datas)
@@ -485,7 +485,7 @@ namespace LiveDownloadYoutube.model
                     }
                 }
             }
-            CommandFormXmlaUserControl(sender, dt);
+            CommandFormWebTabsUserControl(sender, dt);
             return null;
         }
         public void saveData(DataItem data)

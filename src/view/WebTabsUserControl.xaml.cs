@@ -48,7 +48,7 @@ namespace LiveDownloadYoutube.view
         public void initData()
         {
             Model = new WebTabsUserControlModel(ref Datas);
-            Model.CommandFormXmlaUserControl += new WebTabsUserControlModel.CommandFormXmlaUserControlHandler(UserContrHandler);
+            Model.CommandFormWebTabsUserControl += new WebTabsUserControlModel.CommandFormWebTabsUserControlModelHandler(UserContrHandler);
             Model.initData();
             this.DataContext = Model;
         }
