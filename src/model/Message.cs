@@ -19,7 +19,7 @@ namespace LiveDownloadYoutube.model
         public bool canclose { get => _canclose; set => SetProperty(ref _canclose, value); }
         public string title { get => _title; set => SetProperty(ref _title, value); }
         public string body { get => _body; set => SetProperty(ref _body, value); }
-        public string link { get => _link; set { islink = value != null && value != "" ? true : false; SetProperty(ref _link, value); } }
+        public string link { get => _link; set { islink = value != null && value != ""; SetProperty(ref _link, value); } }
         
         public int type { get => _type; set => SetProperty(ref _type, value); }
         public int timesec { get => _timesec; set => SetProperty(ref _timesec, value); }

@@ -179,7 +179,7 @@ namespace LiveDownloadYoutube.model
         {
             try
             {
-                Process process = Process.GetProcessById(fid);
+                Process.GetProcessById(fid);
                 return true;
             }
             catch (Exception) {}
@@ -216,8 +216,7 @@ namespace LiveDownloadYoutube.model
             this.live.StopConvertVideo(data.process);
             try
             {
-                System.Diagnostics.Process process;
-                process = System.Diagnostics.Process.GetProcessById(data.fid);
+                Process process = Process.GetProcessById(data.fid);
                 if (this.StopSaveTimeNum > 5 && this.StopSaveTimeNum < 10)
                 {
                     try

@@ -70,7 +70,7 @@ namespace LiveDownloadYoutube.model
                 return;
             }
 
-            if ((data.link.Contains("?")))
+            if (data.link.Contains("?"))
             {
                 data.link = data.link.Substring(0, data.link.IndexOf("?"));
             }
